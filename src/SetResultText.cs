@@ -31,6 +31,11 @@ public class SetResultText : MonoBehaviour
         public GameObject skinPanel;
     }
 
+    void Awake()
+    {
+        SetResult(ResultContainer.point1P, ResultContainer.point2P);
+    }
+
     void Start()
     {
         StartCoroutine(SetText());
