@@ -28,7 +28,7 @@ public class GameTests
         return Host.Said.Skip(mark).ToArray();
     }
     static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
-    static InputManager Input => Find<InputManager>("InputManager");
+    static Field Board => Find<InputManager>("InputManager").field;
     static BattleManager Battle => Find<BattleManager>("BattleManager");
     static string Scene => SceneManager.GetActiveScene().name;
 
@@ -63,8 +63,8 @@ public class GameTests
         Play("skin Green Yellow", "scene Game");
         var said = SaidBy("drag 1 3 4 3");
         Assert.Equal(new[] { Idle, PastedPlayer1, PastedPlayer1, PastedPlayer1, PastedPlayer1, Idle },
-            Enumerable.Range(0, 6).Select(x => Input.field.FieldData[x, 3]));
-        Assert.Equal(new[] { Idle, PastedPlayer1 }, Input.field.FieldDataHistory[new Vector2Int(4, 3)]);
+            Enumerable.Range(0, 6).Select(x => Board.FieldData[x, 3]));
+        Assert.Equal(new[] { Idle, PastedPlayer1 }, Board.FieldDataHistory[new Vector2Int(4, 3)]);
         var strip = GameObject.Find("TapeRoot").transform.Cast<Transform>().Single();
         Assert.Equal("skinGreen", strip.GetComponent<MeshRenderer>().material.name);
         Assert.Equal(Player2pTurn, Battle.CurrentGameState);
@@ -77,10 +77,10 @@ public class GameTests
     public void PeelRestoresTheCellsOnlyOnceATurn()
     {
         Play("scene Game", "drag 0 0 3 0", "drag 0 0 0 3", "peel 0 2");
-        Assert.Equal(new[] { PastedPlayer1, Idle, Idle }, new[] { Input.field.FieldData[0, 0], Input.field.FieldData[0, 1], Input.field.FieldData[0, 3] });
+        Assert.Equal(new[] { PastedPlayer1, Idle, Idle }, new[] { Board.FieldData[0, 0], Board.FieldData[0, 1], Board.FieldData[0, 3] });
         Assert.Null(GameObject.Find("Peel1P-1"));
         Play("peel 2 0");
-        Assert.Equal(PastedPlayer1, Input.field.FieldData[2, 0]);
+        Assert.Equal(PastedPlayer1, Board.FieldData[2, 0]);
         Assert.NotNull(GameObject.Find("Peel1P-2"));
     }
 
@@ -89,7 +89,7 @@ public class GameTests
     {
         Play("scene Game", "drag 0 0 3 0", "drag 0 2 3 2", "drag 0 1 0 1");
         Assert.Contains("[sound] getGrid", SaidBy("drag 3 1 3 1"));
-        Assert.Equal(new[] { FilledPlayer2, FilledPlayer2 }, new[] { Input.field.FieldData[1, 1], Input.field.FieldData[2, 1] });
+        Assert.Equal(new[] { FilledPlayer2, FilledPlayer2 }, new[] { Board.FieldData[1, 1], Board.FieldData[2, 1] });
         var centre = GridPos.CellCenterToWorld(new Vector2Int(2, 1), Scenes.FieldOrigin, Scenes.CellSize, 0);
         var cell = GameObject.Find("TerritoryRoot").transform.Cast<Transform>().Single(t => t.position.x == centre.x && t.position.z == centre.z);
         Assert.Equal("territory2P", cell.GetComponent<MeshRenderer>().material.name);
@@ -123,8 +123,8 @@ public class GameTests
     public void OffBoardPressesAndTooLongStripsLayNothing()
     {
         Play("scene Game", "drag -1 4 3 4");
-        Assert.Equal((Idle, Player1pTurn, 30), (Input.field.FieldData[0, 4], Battle.CurrentGameState, Battle.GetCurrentPlayerTape()));
+        Assert.Equal((Idle, Player1pTurn, 30), (Board.FieldData[0, 4], Battle.CurrentGameState, Battle.GetCurrentPlayerTape()));
         Play("drag 0 0 12 0", "drag 0 2 12 2", "drag 0 4 12 4", "drag 0 6 0 6", "drag 0 8 12 8");
-        Assert.Equal((Idle, Player1pTurn, 4), (Input.field.FieldData[0, 8], Battle.CurrentGameState, Battle.GetCurrentPlayerTape()));
+        Assert.Equal((Idle, Player1pTurn, 4), (Board.FieldData[0, 8], Battle.CurrentGameState, Battle.GetCurrentPlayerTape()));
     }
 }
