@@ -88,8 +88,8 @@ public static class Commands
     }
 
     /// <summary>
-    /// The credit text while shown. Game: the board, top row first (. empty, a/b tape, A/B territory of 1P/2P), the turn and the
-    /// tape left. Result: each side's points, judge mark and skin.
+    /// The credit text while shown. Game: the board, top row first (. empty, a/b tape, A/B
+    /// territory of 1P/2P), the turn and the tape left. Result: each side's points, mark and skin.
     /// </summary>
     public static void Show()
     {
