@@ -33,7 +33,8 @@ public class SetResultText : MonoBehaviour
 
     void Awake()
     {
-        SetResult(ResultContainer.point1P, ResultContainer.point2P);
+        uiList[0].pt = ResultContainer.point1P;
+        uiList[1].pt = ResultContainer.point2P;
     }
 
     void Start()
@@ -138,14 +139,13 @@ public class SetResultText : MonoBehaviour
     }
 
     /// <summary>
-    /// Scores are used only by the coroutine started in Start, so they must be set before that
-    /// runs.
+    /// Counts the given scores up again; Start counts up the ones Awake takes from ResultContainer.
     /// </summary>
     public void SetResult(int point1P, int point2P)
     {
         uiList[0].pt = point1P;
         uiList[1].pt = point2P;
-        SetText();
+        StartCoroutine(SetText());
     }
 
     IEnumerator ToSmallAnim()
