@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using common;
 using TMPro;
 using UnityEngine;
@@ -112,12 +113,12 @@ public class TapePlacer : MonoBehaviour
         {
             if (TryGetCell(out var p) && InBounds(p) && grid[p.x, p.y] == State.Tape)
             {
-                // The first strip whose covered cells include the clicked cell is removed; strips
-                // placed later over the same cell are not searched after the break.
-                foreach (Transform child in tapeRoot)
+                // The newest strip whose covered cells include the clicked cell is removed, as the
+                // history below undoes the newest entry; the drag preview is not a strip.
+                foreach (Transform child in tapeRoot.Cast<Transform>().Reverse())
                 {
                     var seg = child.GetComponent<TapeSegmentView>();
-                    if (seg != null && seg.CoveredCells != null && seg.CoveredCells.Contains(p))
+                    if (seg != null && seg != previewSegment && seg.CoveredCells != null && seg.CoveredCells.Contains(p))
                     {
                         foreach (var cell in seg.CoveredCells)
                         {
@@ -328,7 +329,7 @@ public class TapePlacer : MonoBehaviour
                 var getGaugeParticle = Instantiate(battleManager.CurrentGameState==BattleManager.GameState.Player1pTurn ? get1PlayerParticle: get2PlayerParticle, average, Quaternion.identity);
                 pointNum.GetComponentInChildren<TextMeshPro>().text = "+" + aa.ToString();
                 Destroy(pointNum, 1f);
-                Destroy(getGaugeParticle, 1f);
+                Destroy(getGaugeParticle.gameObject, 1f);
                 AudioManager.Instance.PlaySE(AudioClipContainer.AudioType.getGrid);
             }
             
