@@ -189,11 +189,9 @@ public class TapePlacer : MonoBehaviour
                 {
                     previewSegment = Instantiate(tapePrefab, tapeRoot);
                     previewSegment.SetMaterial(previewMat);
-                    var ps = previewSegment.InitialScale;
-                    var localPos = previewSegment.transform.localPosition;
                     // The preview is created once per drag and kept until release; the offset puts
                     // it at the depth the next strip will take.
-                    previewSegment.transform.localPosition = localPos + new Vector3(0, 0, tapeZ);
+                    previewSegment.transform.localPosition += new Vector3(0, 0, tapeZ);
                 }
             }
         }
@@ -208,8 +206,7 @@ public class TapePlacer : MonoBehaviour
 
                 // Setup is rerun every held frame; the Z offset is added again right after it.
                 previewSegment.Setup(start, end, fieldOrigin, cellSize, tapeY, thicknessScale);
-                var localPos = previewSegment.transform.localPosition;
-                previewSegment.transform.localPosition = localPos + new Vector3(0, 0, tapeZ);
+                previewSegment.transform.localPosition += new Vector3(0, 0, tapeZ);
                 previewSegment.SetMaterial(previewMat);
             }
         }
@@ -248,8 +245,7 @@ public class TapePlacer : MonoBehaviour
                 //投稿確定用
                 var seg = Instantiate(tapePrefab, tapeRoot);
                 seg.Setup(start, snappedEnd, fieldOrigin, cellSize, tapeY, thicknessScale);
-                var localPos = seg.transform.localPosition;
-                seg.transform.localPosition = localPos + new Vector3(0, 0, tapeZ);
+                seg.transform.localPosition += new Vector3(0, 0, tapeZ);
                 tapeZ += tapeZOffset;
 
                 if (battleManager.CurrentGameState == BattleManager.GameState.Player1pTurn)

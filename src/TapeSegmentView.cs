@@ -45,10 +45,8 @@ public class TapeSegmentView : MonoBehaviour
         transform.rotation = horizontal ? Quaternion.Euler(90f, 0f, 0f) :
                                           Quaternion.Euler(90f, 0f, 90f);
 
-        float baseSize = cellSize;
-
         // 厚み方向は実寸
-        float lengthWorld = baseSize * thicknessScale;
+        float lengthWorld = cellSize * thicknessScale;
 
         // For example, cells (2,5) to (4,5) with cellSize 1 give distance 3, since both end cells
         // count.
