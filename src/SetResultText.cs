@@ -124,18 +124,18 @@ public class SetResultText : MonoBehaviour
     /// <summary>
     /// Only the winner mark is enlarged and raised; the loser keeps its layout.
     /// </summary>
-    public void SetWinner(int argN) //第1引数は配列番号
+    public void SetWinner(int index) //第1引数は配列番号
     {
-        uiList[argN].judgeImage.sprite = winnerImage;
-        uiList[argN].judgeImage.rectTransform.localScale = winnerFixVec;
-        uiList[argN].judgeImage.rectTransform.localPosition = winnerFixPos;
-        uiList[argN].judgeImage.color = Color.white;
+        uiList[index].judgeImage.sprite = winnerImage;
+        uiList[index].judgeImage.rectTransform.localScale = winnerFixVec;
+        uiList[index].judgeImage.rectTransform.localPosition = winnerFixPos;
+        uiList[index].judgeImage.color = Color.white;
     }
 
-    public void SetLoser(int argN)
+    public void SetLoser(int index)
     {
-        uiList[argN].judgeImage.sprite = loseImage;
-        uiList[argN].judgeImage.color = Color.white;
+        uiList[index].judgeImage.sprite = loseImage;
+        uiList[index].judgeImage.color = Color.white;
     }
 
     /// <summary>
