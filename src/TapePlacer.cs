@@ -69,16 +69,16 @@ public class TapePlacer : MonoBehaviour
     {
         grid = new State[gridSize.x, gridSize.y];
         territoryObjects = new GameObject[gridSize.x, gridSize.y];
-        confirmedMat = skinContainer.GetMaterial(common.GameDate.Instance.SkinType1P);
-        confirmedMat2 = skinContainer.GetMaterial(common.GameDate.Instance.SkinType2P);
+        confirmedMat = skinContainer.GetMaterial(GameDate.Instance.SkinType1P);
+        confirmedMat2 = skinContainer.GetMaterial(GameDate.Instance.SkinType2P);
         
         //マスクマテリアル
         var materials1 = meter1PRenderer.materials;
-        materials1[0] = skinContainer.GetMaterial(common.GameDate.Instance.SkinType1P);
+        materials1[0] = skinContainer.GetMaterial(GameDate.Instance.SkinType1P);
         meter1PRenderer.materials = materials1;
         
         var materials2 = meter2PRenderer.materials;
-        materials2[0] = skinContainer.GetMaterial(common.GameDate.Instance.SkinType2P);
+        materials2[0] = skinContainer.GetMaterial(GameDate.Instance.SkinType2P);
         meter2PRenderer.materials = materials2;
     }
 
@@ -380,8 +380,8 @@ public class TapePlacer : MonoBehaviour
     [SerializeField] private int peelLimitForPlayer2 = 1;
     private bool GameOverCalled = false;
 
-    [UnityEngine.SerializeField] private List<GameObject> peelUIObjects1;
-    [UnityEngine.SerializeField] private List<GameObject> peelUIObjects2;
+    [SerializeField] private List<GameObject> peelUIObjects1;
+    [SerializeField] private List<GameObject> peelUIObjects2;
 
     private bool peeledThisTurn = false;
 
