@@ -309,21 +309,19 @@ public class TapePlacer : MonoBehaviour
 
             // The popup shows the number of enclosed cells at their average position, e.g. four
             // cells read "+4".
-            int enclosedCount = 0;
             Vector3 average = Vector3.zero;
             foreach (var cell in enclosed)
             {
-                enclosedCount++;
                 average += territoryObjects[cell.x, cell.y].transform.position;
             }
 
-            if (enclosedCount > 0)
+            if (enclosed.Count > 0)
             {
                 average /= enclosed.Count;
 
                 var pointNum = Instantiate(pointNumPrefab, average, Quaternion.identity);
                 var getGaugeParticle = Instantiate(battleManager.CurrentGameState==BattleManager.GameState.Player1pTurn ? get1PlayerParticle: get2PlayerParticle, average, Quaternion.identity);
-                pointNum.GetComponentInChildren<TextMeshPro>().text = "+" + enclosedCount.ToString();
+                pointNum.GetComponentInChildren<TextMeshPro>().text = "+" + enclosed.Count.ToString();
                 Destroy(pointNum, 1f);
                 Destroy(getGaugeParticle.gameObject, 1f);
                 AudioManager.Instance.PlaySE(AudioClipContainer.AudioType.getGrid);
